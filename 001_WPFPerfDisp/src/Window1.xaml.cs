@@ -46,6 +46,7 @@ namespace WPFPerfDisp
 
         public Window1()
         {
+            InitializeComponent();
             m_epaServiceAddress = new EndpointAddress(WPFPerfDisp.Properties.Settings.Default.ServiceAddress);
         }
 
