@@ -39,6 +39,7 @@ namespace WPFPerf.Tests
                     Thread.Sleep(1000);
                 }
             }
+            Dispose();
             throw new Exception("stubs/iis/start did not serve Default.aspx");
         }
 
