@@ -65,7 +65,7 @@ namespace WPFPerf.Tests
             m_service = service;
         }
 
-        internal static long MeminfoKB(string name)
+        private static long MeminfoKB(string name)
         {
             string line = File.ReadLines("/proc/meminfo").First(l => l.StartsWith(name + ":"));
             return long.Parse(Regex.Match(line, @"\d+").Value);
@@ -82,7 +82,8 @@ namespace WPFPerf.Tests
 
             Assert.Equal("OK", info.ErrMess);
             Assert.Equal((int)((MeminfoKB("MemTotal") - 1) / 1024), info.RamTotal);
-            Assert.InRange(info.RamFree, MeminfoKB("MemAvailable") / 1024 - 512, MeminfoKB("MemAvailable") / 1024 + 512);
+            long availableMB = MeminfoKB("MemAvailable") / 1024;
+            Assert.InRange(info.RamFree, availableMB - 512, availableMB + 512);
             Assert.Equal(info.RamTotal - info.RamFree, info.RamUsed);
             Assert.Equal(100.0 * info.RamUsed / info.RamTotal, info.RamUsedPercent, 6);
             // Mono's own CPU counter, sampled on an idle machine, now and then comes out a hair
