@@ -79,7 +79,7 @@ namespace WPFPerfDisp
                 catch (Exception ex)
                 {
                     LastErg = ex.Message;
-                    btnTest.IsEnabled = false;
+                    btnTest.IsEnabled = true;
                     m_bImInCall = false;
                 }
             }
@@ -91,6 +91,8 @@ namespace WPFPerfDisp
         /// </summary>
         private void pC_GetPerfInfoCompleted(object sender, GetPerfInfoCompletedEventArgs e)
         {
+            // The client built for this request has answered; release its channel.
+            ((PerfSvcClient)sender).Abort();
             m_bImInCall = false;
             btnTest.IsEnabled = true;
             if (e.Error != null)

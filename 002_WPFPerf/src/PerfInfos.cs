@@ -55,11 +55,15 @@ namespace WPFPerf
 
         /// <summary>
         /// Clears the cache flag first so the Dispose that follows actually frees the counters.
+        /// Waits for a read in progress, so the counters are not freed under it.
         /// </summary>
         public void CleanUp()
         { 
-            m_bIamInCache = false;
-            Dispose();
+            lock (this)
+            {
+                m_bIamInCache = false;
+                Dispose();
+            }
         }
 
         private bool InitCountersAndTotalRAM()
@@ -123,7 +127,7 @@ namespace WPFPerf
         public bool LockedReadCurValues()
         {
             // The shared cached object is read by concurrent requests; the lock keeps one call's
-            // fields from mixing with another's.
+            // fields from mixing with another's, and CleanUp from freeing the counters mid-read.
             lock (this)
             {
                 return ReadCurValues();

@@ -10,6 +10,8 @@ namespace WPFPerf
     [AspNetCompatibilityRequirements(RequirementsMode=AspNetCompatibilityRequirementsMode.Allowed)]
     public class PerfSvc
     {
+        private static readonly object s_oCacheLock = new object();
+
         [OperationContract]
         public string GetPerfString()
         {
@@ -43,14 +45,19 @@ namespace WPFPerf
                 return aPerfInfos;
             }
 
-            aPerfInfos = aCache["PerfInf"] as PerfInfos;
-
-            if (aPerfInfos == null)
+            // One request at a time looks up and builds the instance, so concurrent first calls
+            // share one rather than each caching its own over the other's.
+            lock (s_oCacheLock)
             {
-                aPerfInfos = new PerfInfos(true, true);
-                // Absolute twenty-minute expiry; the callback frees the counters, and the next
-                // call builds a fresh instance.
-                aCache.Insert("PerfInf", aPerfInfos, null, DateTime.Now.AddMinutes(20), Cache.NoSlidingExpiration, CacheItemPriority.Normal, new CacheItemRemovedCallback(RemovedCallback));
+                aPerfInfos = aCache["PerfInf"] as PerfInfos;
+
+                if (aPerfInfos == null)
+                {
+                    aPerfInfos = new PerfInfos(true, true);
+                    // Absolute twenty-minute expiry; the callback frees the counters, and the next
+                    // call builds a fresh instance.
+                    aCache.Insert("PerfInf", aPerfInfos, null, DateTime.Now.AddMinutes(20), Cache.NoSlidingExpiration, CacheItemPriority.Normal, new CacheItemRemovedCallback(RemovedCallback));
+                }
             }
             aPerfInfos.LockedReadCurValues();
 

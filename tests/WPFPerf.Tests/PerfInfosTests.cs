@@ -1,4 +1,7 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Web;
 using System.Web.Caching;
 using Xunit;
 
@@ -28,6 +31,33 @@ namespace WPFPerf.Tests
             PerfSvc.RemovedCallback("PerfInf", info, CacheItemRemovedReason.Expired);
             Exception error = Assert.Throws<Exception>(() => info.ReadCurValues());
             Assert.Equal("Object is disposed and no longer usable", error.Message);
+        }
+
+        [Fact]
+        public void TheCacheFreesAnInstanceOnlyAfterTheReadInProgress()
+        {
+            PerfInfos info = new PerfInfos(true, true);
+            Thread removal = new Thread(() => PerfSvc.RemovedCallback("PerfInf", info, CacheItemRemovedReason.Expired));
+            // Holds the lock that a request's LockedReadCurValues holds while it reads.
+            lock (info)
+            {
+                removal.Start();
+                removal.Join(200);
+                Assert.True(info.ReadCurValues());
+            }
+            removal.Join();
+            Assert.Throws<Exception>(() => info.ReadCurValues());
+        }
+
+        [Fact]
+        public void ConcurrentFirstCallsShareOneCachedInstance()
+        {
+            HttpRuntime.Cache.Remove("PerfInf");
+            Task<PerfInfos> first = Task.Run(() => new PerfSvc().GetPerfInfo());
+            Task<PerfInfos> second = Task.Run(() => new PerfSvc().GetPerfInfo());
+
+            Assert.Same(first.Result, second.Result);
+            Assert.Same(first.Result, HttpRuntime.Cache["PerfInf"]);
         }
 
         [Fact]
