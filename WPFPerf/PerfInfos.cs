@@ -104,7 +104,7 @@ namespace WPFPerf
             
             // Only the first memory array is read; First throws on an empty result, which lands in
             // the caller's catch.
-            ManagementObject item = (from ManagementObject X in results.Cast<ManagementObject>() select X).First();
+            ManagementObject item = results.Cast<ManagementObject>().First();
             // EndingAddress is in kilobytes, so dividing by 1024 gives megabytes, matching
             // Available MBytes; for example 8388607 / 1024 = 8191.
             RamTotal = Int32.Parse(item["EndingAddress"].ToString()) / 1024;
@@ -155,7 +155,7 @@ namespace WPFPerf
                 RamFree        = (int)m_pcRAMCounter.RawValue;
                 // With RamTotal of 0 this divides by zero and gives NaN or infinity rather than
                 // throwing.
-                RamUsedPercent = (double)(RamTotal - RamFree) / (double)(RamTotal) * 100.0;
+                RamUsedPercent = (double)(RamTotal - RamFree) / RamTotal * 100.0;
                 RamUsed        = RamTotal - RamFree;
                 CPUPercent     = m_pcCPUCounter.NextValue();
                 ErrMess        = "OK";

@@ -117,14 +117,14 @@ namespace WPFPerfDisp
                 linearScaleRamUsed.MajorTickStep = oErg.RamTotal / 4;
                 // All three Min values are set again below. Only the green band keeps 0.
                 greenRange.Min = redRange.Min = yellowRange.Min = 0;
-                redRange.Max = linearScaleRamUsed.Max = (double)(oErg.RamTotal);
+                redRange.Max = linearScaleRamUsed.Max = oErg.RamTotal;
                 // With a RamTotal of 8000: red and yellow meet at 8000 - 2666 = 5334, yellow
                 // starts at 4000, and green covers 0 to 4000.
-                redRange.Min = yellowRange.Max = (double)(oErg.RamTotal - (oErg.RamTotal / 3));
-                yellowRange.Min = greenRange.Max = (double)(oErg.RamTotal / 2);
+                redRange.Min = yellowRange.Max = oErg.RamTotal - (oErg.RamTotal / 3);
+                yellowRange.Min = greenRange.Max = oErg.RamTotal / 2;
                 gauge_markerRAM.Value = oErg.RamUsedPercent;
                 gauge_markerCPU.Value = oErg.CPUPercent;
-                gauge_markerRAMUsed.Value = (double)(oErg.RamUsed);
+                gauge_markerRAMUsed.Value = oErg.RamUsed;
                 txtRAMUsed.Text = "RAM Used: " + oErg.RamUsed.ToString() + " MB";
                 LastErg = string.Format("CPU: {0:0.00}% RAM - Total: {1}, Free: {2}, Used: {3} / {4:0.00}%", oErg.CPUPercent, oErg.RamTotal, oErg.RamFree, oErg.RamUsed, oErg.RamUsedPercent);
             }
