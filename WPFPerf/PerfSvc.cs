@@ -15,9 +15,7 @@ namespace WPFPerf
         [OperationContract]
         public string GetPerfString()
         {
-            PerfInfos aPerfInfos = GetCachedPerfInfo();
-
-            return(aPerfInfos.ToString());
+            return GetCachedPerfInfo().ToString();
         }
 
         [OperationContract]
@@ -70,7 +68,7 @@ namespace WPFPerf
         /// </summary>
         public static void RemovedCallback(String strKey,
                                            Object oValue,
-                                           CacheItemRemovedReason rEason)
+                                           CacheItemRemovedReason reason)
         {
             // we have to cleanup the resource as we created it specifically for Cache
             PerfInfos aPerfInfos = oValue as PerfInfos;
